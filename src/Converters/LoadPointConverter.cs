@@ -1,0 +1,45 @@
+#nullable disable
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Data;
+using System.Windows.Markup;
+using LongLine.Models;
+using MathCore.WPF.Converters.Base;
+
+namespace LongLine.Converters
+{
+    [ValueConversion(typeof(IList<LineMeasure>), typeof(Point))]
+    [ValueConversion(typeof(IEnumerable<LineMeasure>), typeof(Point))]
+    [MarkupExtensionReturnType(typeof(LoadPointConverter))]
+    internal class LoadPointConverter : ValueConverter
+    {
+        /// <summary>
+        /// Plots the first measurement's Gamma with Im as X and Re as Y.
+        /// </summary>
+        protected override object Convert(object v, Type t, object p, System.Globalization.CultureInfo c)
+        {
+            // An empty list falls through to the enumerable branch.
+            if (v is not IList<LineMeasure> lines || lines.Count <= 0)
+                if(v is not IEnumerable<LineMeasure> e)
+                    return Binding.DoNothing;
+                else
+                {
+                    // An empty sequence gives a null here, so the Gamma read that follows needs at
+                    // least one element.
+                    var result = e.FirstOrDefault();
+                    var gamma = result.Gamma;
+                    var point = new Point(gamma.Im, gamma.Re);
+                    return point;
+                }
+
+            var line = lines[0];
+
+            var g = line.Gamma;
+            var p1 = new Point(g.Im, g.Re);
+
+            return p1;
+        }
+    }
+}

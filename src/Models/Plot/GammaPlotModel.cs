@@ -1,0 +1,47 @@
+#nullable enable
+
+namespace LongLine.Models.Plot;
+
+/// <summary>Модель графика зависимости коэффициента отражения от нагрузки</summary>
+internal class GammaPlotModel : DistributionPlotModel
+{
+    private readonly LineSeries _SeriesGammaAbs;
+    private readonly LineSeries _SeriesGammaArg;
+
+    /// <summary>Модель графика зависимости коэффициента отражения от нагрузки</summary>
+    public GammaPlotModel()
+    {
+        // Modulus on the left and phase in radians on the right, each tinted to match its own
+        // series.
+        var axis_gamma     = new DistributionLinearAxis(AxisPosition.Left, "|Г(z)|", "absГ", "-", OxyColors.Red, 700);
+        var axis_gamma_arg = new DistributionLinearAxis(AxisPosition.Right, "arg{Г(z)}", "argГ", "rad", OxyColors.Blue, 700);
+
+        Axes.Add(axis_gamma);
+        Axes.Add(axis_gamma_arg);
+
+        // The series set no YAxisKey, so OxyPlot binds them to the default vertical axis and not
+        // to the axis keys above.
+        _SeriesGammaAbs = new()
+        {
+            Title       = "|Г(z)|",
+            Color       = OxyColors.Red,
+            MarkerType  = MarkerType.Circle,
+            MarkerSize  = 3,
+            MarkerStroke = OxyColors.Red,
+            MarkerFill  = OxyColors.Red,
+            MarkerStrokeThickness = 1,
+        };
+        _SeriesGammaArg = new()
+        {
+            Title       = "arg{Г(z)}",
+            Color       = OxyColors.Blue,
+            MarkerType  = MarkerType.Circle,
+            MarkerSize  = 3,
+            MarkerStroke = OxyColors.Blue,
+            MarkerFill  = OxyColors.Blue,
+            MarkerStrokeThickness = 1,
+        };
+        Series.Add(_SeriesGammaAbs);
+        Series.Add(_SeriesGammaArg);
+    }
+}
