@@ -13,7 +13,7 @@ using MathCore.Data;
 namespace LongLine.Models;
 
 using Complex = MathCore.Complex;
-using static MathCore.Complex.Trigonometry.Hyperbolic;
+using static LongLine.Infrastructure.LongLineMath;
 
 /// <summary>Длинная линия</summary>
 internal class TransmissionLine : LongLineElement

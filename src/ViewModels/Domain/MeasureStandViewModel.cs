@@ -299,7 +299,7 @@ namespace LongLine.ViewModels.Domain
                             var x = length_step + length_summ;
                             // Propagation uses U(x) = U0·ch(γx) + Up0·sh(γx), with Up0 and Ip0
                             // scaled by the ratio of the section impedance to the input impedance.
-                            var (sh, ch) = Complex.Trigonometry.Hyperbolic.ShCh(gamma * length_step);
+                            var (sh, ch) = Infrastructure.LongLineMath.ShCh(gamma * length_step);
                             var U = voltage * ch + Up0 * sh;
                             var I = current * ch + Ip0 * sh;
                             var Zx = U / I;
@@ -333,7 +333,7 @@ namespace LongLine.ViewModels.Domain
                             length_step += dx;
                         }
 
-                        var (shħ, chħ) = Complex.Trigonometry.Hyperbolic.ShCh(gamma * loss);
+                        var (shħ, chħ) = Infrastructure.LongLineMath.ShCh(gamma * loss);
                         var Uĥ = voltage * chħ + Up0 * shħ;
                         var Iĥ = current * chħ + Ip0 * shħ;
                         // The section's end values become the input for the next element.
