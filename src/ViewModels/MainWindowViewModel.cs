@@ -46,6 +46,8 @@ internal class MainWindowViewModel : TitledViewModel
     [field: AllowNull, MaybeNull]
     public IUserDialog UserDialog { get; }
 
+    public MainWindowViewModel(IUserDialog UserDialog) => this.UserDialog = UserDialog;
+
     #region CreateNewCommand
 
     [field: AllowNull, MaybeNull]
