@@ -35,4 +35,26 @@ public class StandFileTests
             e => Assert.Equal((1.2, 75d, 0.1), e is SaveLoadLineModel.Line l ? (l.Length, l.W, l.Losses) : default),
             e => Assert.Equal((30d, true), e is SaveLoadLineModel.Loop l ? (l.Impedance, l.Parallel) : default));
     }
+
+    [Fact]
+    public void SettingsKeepTheLastModelFileName()
+    {
+        var options = AppPropertiesModelJsonSerializationContext.Default.Options;
+        var json = JsonSerializer.Serialize(new AppPropertiesModel { LastModelFileName = @"C:\Стенды\линия.lmd" }, options);
+
+        Assert.Equal(@"C:\Стенды\линия.lmd", JsonSerializer.Deserialize<AppPropertiesModel>(json, options)!.LastModelFileName);
+    }
+
+    [Fact]
+    public void ElementOfUnknownTypeGivesJsonException()
+    {
+        const string json = """{ "elements": [ { "type": "coil", "length": 1 } ] }""";
+
+        Assert.Throws<JsonException>(() =>
+            JsonSerializer.Deserialize<SaveLoadLineModel>(json, SaveLoadLineModelJsonSerializerContext.Default.Options));
+    }
+
+    [Fact]
+    public void GeneratorModelRefusesZeroFrequency() =>
+        Assert.Throws<ArgumentOutOfRangeException>(() => new SaveLoadLineModel.GeneratorModel { Frequency = 0 });
 }
