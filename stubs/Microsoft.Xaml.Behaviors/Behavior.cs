@@ -70,6 +70,9 @@ public static class Interaction
         return behaviors;
     }
 
-    private static void OnBehaviorsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) =>
-        ((BehaviorCollection)e.NewValue).Attach(d);
+    /// <summary>A change inside the collection (a behaviour's own property) comes here too, with the same collection</summary>
+    private static void OnBehaviorsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+    {
+        if (!ReferenceEquals(e.OldValue, e.NewValue)) ((BehaviorCollection)e.NewValue).Attach(d);
+    }
 }
