@@ -4,7 +4,7 @@ namespace MathCore;
 
 public readonly record struct Complex(double Re, double Im)
 {
-    public double Abs => Math.Sqrt(Re * Re + Im * Im);
+    public double Abs => Math.Sqrt(Power);
 
     public double Arg => Math.Atan2(Im, Re);
 
