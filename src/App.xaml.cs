@@ -35,6 +35,12 @@ public partial class App : Application
     public static	IConfiguration	Configuration => Services.GetRequiredService<IConfiguration> ();
 
     /// <summary>
+    /// Numeric boxes update their source on every key: without this, WPF writes the value back into
+    /// the box at once and a typed decimal point ("1.") disappears.
+    /// </summary>
+    public App () => FrameworkCompatibilityPreferences.KeepTextBoxDisplaySynchronizedWithTextProperty = false;
+
+    /// <summary>
     /// Built lazily from the process command line on first access. Every later read returns the
     /// same host.
     /// </summary>
