@@ -3,7 +3,10 @@
 // Freezables, so bindings set on a behaviour reach the element's DataContext and names.
 using System.Collections.Specialized;
 using System.Windows;
+using System.Windows.Markup;
 using System.Windows.Media.Animation;
+
+[assembly: XmlnsDefinition("http://schemas.microsoft.com/xaml/behaviors", "Microsoft.Xaml.Behaviors")]
 
 namespace Microsoft.Xaml.Behaviors;
 
