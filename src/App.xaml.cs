@@ -82,7 +82,8 @@ public partial class App : Application
 
             var host = Host;                        // Инициализируем хост приложения
             base.OnStartup ( e );
-            await host.StartAsync ().ConfigureAwait ( false );           // Запускаем хост приложения
+            // Continues on the UI thread: the model load and Shutdown below touch WPF objects.
+            await host.StartAsync ().ConfigureAwait ( true );           // Запускаем хост приложения
 
             var main_window_model = Services.Get<MainWindowViewModel>();
 
@@ -90,7 +91,7 @@ public partial class App : Application
             // exists.
             var last_file = __AppProperties.LastModelFileName;
             if ( last_file is { Length: > 0 } && File.Exists(last_file) )
-                await main_window_model.LoadModelAsync ( last_file ).ConfigureAwait ( false );
+                await main_window_model.LoadModelAsync ( last_file ).ConfigureAwait ( true );
         }
         catch (Exception e1)
         {
@@ -98,7 +99,7 @@ public partial class App : Application
             try
             {
                 using var host = Host;                              // Получаем хост приложения
-                await host.StopAsync ().ConfigureAwait ( false );               // И останавливаем его
+                await host.StopAsync ().ConfigureAwait ( true );               // И останавливаем его
             }
             catch { }
             finally
