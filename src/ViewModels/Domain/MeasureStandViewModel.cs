@@ -40,8 +40,8 @@ namespace LongLine.ViewModels.Domain
             LongLine = new LongLineViewModel(this);
             LongLine.PropertyChanged += OnLongLinePropertyChanged;
             Load.PropertyChanged += OnLoadPropertyChanged;
-            // Fire-and-forget: the first computation runs after the initial delay, off the UI
-            // thread because of ConfigureAwait(false).
+            // Fire-and-forget: the first computation runs after the initial delay, back on the
+            // creating thread.
             _ = ComputeDistributionsAsync();
         }
 
@@ -138,12 +138,22 @@ namespace LongLine.ViewModels.Domain
         {
             var counter = Interlocked.Increment(ref _ComputeDistributionsCounter);
 
-            await Task.Delay(_ComputeDistributionTimeout).ConfigureAwait(false);
+            // Resumes on the UI thread, so runs never overlap and never read the collections
+            // off it.
+            await Task.Delay(_ComputeDistributionTimeout).ConfigureAwait(true);
             // A newer request superseded this one; it will do the work instead.
             if (_ComputeDistributionsCounter != counter) return;
 
             var timer = Stopwatch.StartNew();
-            ComputeDistributions();
+            try
+            {
+                ComputeDistributions();
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show(e.Message, "Ошибка расчёта распределений", MessageBoxButton.OK, MessageBoxImage.Warning);
+                return;
+            }
             timer.Stop();
 
             var elapsed = timer.ElapsedMilliseconds;
@@ -177,7 +187,7 @@ namespace LongLine.ViewModels.Domain
             Complex voltage, current;
             // Chooses the split so the larger of voltage or current is derived from power first;
             // the first transmission line's impedance is the reference, and First throws if the
-            // line has none.
+            // line has none, which the caller shows.
             if (load_magnitude_power >= LongLine.Items.OfType<TransmissionLineViewModel>().First().Impedance)
             {
                 voltage = (generator_power * load_magnitude_power).Sqrt();
@@ -368,7 +378,7 @@ namespace LongLine.ViewModels.Domain
                 }
             }
             // The last boundary is the line end and is not drawn; this throws if no transmission
-            // line with positive length was processed.
+            // line with positive length was processed, which the caller shows.
             sections.RemoveAt(sections.Count - 1);
 
             // Copies into arrays so the published series no longer reference the working lists.
