@@ -38,8 +38,8 @@ internal class LoadViewModel : ViewModel
         _Load = Load;
         this.Stand = Stand;
         // The reactive value depends on generator frequency, so it is refreshed on frequency
-        // changes; this requires a non-null Stand.
-        Stand.Generator.PropertyChanged += OnGeneratorPropertyChanged;
+        // changes; without a Stand there is nothing to follow.
+        if (Stand is not null) Stand.Generator.PropertyChanged += OnGeneratorPropertyChanged;
     }
 
     private void OnGeneratorPropertyChanged(object? Sender, PropertyChangedEventArgs E)
