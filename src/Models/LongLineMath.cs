@@ -8,7 +8,7 @@ internal static class LongLineMath
     /// Expects Z normalized to the line impedance.
     /// </summary>
     public static Complex GammaZ(Complex Z) => (Z - 1) / (Z + 1);
-    public static double GammaAbsKbv(double Kbv) => (Kbv - 1) / (Kbv + 1);
+    public static double GammaAbsKbv(double Kbv) => (1 - Kbv) / (1 + Kbv);
     public static double Kbv(double GammaAbs) => (1 - GammaAbs) / (1 + GammaAbs);
     public static double Kbv(Complex Gamma) => Kbv(Gamma.Abs);
     public static double Ksv(double GammaAbs) => (1 + GammaAbs) / (1 - GammaAbs);
