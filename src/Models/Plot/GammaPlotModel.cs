@@ -19,12 +19,11 @@ internal class GammaPlotModel : DistributionPlotModel
         Axes.Add(axis_gamma);
         Axes.Add(axis_gamma_arg);
 
-        // The series set no YAxisKey, so OxyPlot binds them to the default vertical axis and not
-        // to the axis keys above.
         _SeriesGammaAbs = new()
         {
             Title       = "|Г(z)|",
             Color       = OxyColors.Red,
+            YAxisKey    = axis_gamma.Key,
             MarkerType  = MarkerType.Circle,
             MarkerSize  = 3,
             MarkerStroke = OxyColors.Red,
@@ -35,6 +34,7 @@ internal class GammaPlotModel : DistributionPlotModel
         {
             Title       = "arg{Г(z)}",
             Color       = OxyColors.Blue,
+            YAxisKey    = axis_gamma_arg.Key,
             MarkerType  = MarkerType.Circle,
             MarkerSize  = 3,
             MarkerStroke = OxyColors.Blue,
