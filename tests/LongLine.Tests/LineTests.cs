@@ -17,6 +17,17 @@ public class LineTests
     }
 
     [Fact]
+    public void LoadViewModelBuildsWithoutAStandAndRefusesNegativeResistance()
+    {
+        var load = new LoadViewModel(null);
+
+        load.Real = 30;
+        load.Real = -1;
+
+        Assert.Equal(new Complex(30, -10), load.Value);
+    }
+
+    [Fact]
     public void TotalLengthFollowsSectionsAndLoopsAddNone()
     {
         var chain = new LongLineViewModel(null!);
@@ -116,5 +127,6 @@ public class LineTests
     {
         Assert.Equal(3, LongLineMath.Ksv(0.5), 12);
         Assert.Equal(1 / 3d, LongLineMath.Kbv(0.5), 12);
+        Assert.Equal(0.5, LongLineMath.GammaAbsKbv(1 / 3d), 12);
     }
 }
