@@ -52,10 +52,10 @@ internal class ImpedancePlotModel : DistributionPlotModel
             CanTrackerInterpolatePoints = true,
             TrackerFormatString = $"{{0}}\r\n{{1}} = {{2:f3}} м\r\n{{3}} = {{4:f3}} Ом",
         };
-        // The title reads "Y(z)", yet this series takes DistributionX on the reactance axis.
+        // Reactance on its own axis.
         var seriesX = new LineSeries()
         {
-            Title       = "Y(z)",
+            Title       = "X(z)",
             Color       = OxyColors.Blue,
             YAxisKey    = axisX.Key,
             DataFieldX  = nameof(Point.X),
@@ -95,9 +95,9 @@ internal class ImpedancePlotModel : DistributionPlotModel
         // both 0.
         _AsisR.Maximum = 1.1 * MaxR;
 
-        // Scaling both ends by 1.1 widens the range only when Min is negative and Max positive.
-        _AsisX.Minimum = 1.1 * MinMaxX.Min;
-        _AsisX.Maximum = 1.1 * MinMaxX.Max;
+        // Each end moves outward by a tenth of its own size, whatever the signs of Min and Max.
+        _AsisX.Minimum = MinMaxX.Min - 0.1 * Math.Abs(MinMaxX.Min);
+        _AsisX.Maximum = MinMaxX.Max + 0.1 * Math.Abs(MinMaxX.Max);
 
         AxisZ.AbsoluteMaximum = MaxZ;
 
