@@ -21,12 +21,12 @@ internal class VoltageCurrentPlotModel : DistributionPlotModel
         Axes.Add(axisU);
         Axes.Add(axisI);
 
-        // Voltage is blue on the red left axis and current red on the blue right axis, so curve
-        // and axis colours differ.
+        // Each curve takes the colour of its own axis: voltage red on the left, current blue on the
+        // right.
         var seriesU = new LineSeries()
         {
             Title       = "U(z)",
-            Color       = OxyColors.Blue,
+            Color       = OxyColors.Red,
             YAxisKey    = axisU.Key,
             DataFieldX  = nameof(Point.X),
             DataFieldY  = nameof(Point.Y),
@@ -37,7 +37,7 @@ internal class VoltageCurrentPlotModel : DistributionPlotModel
         var seriesI = new LineSeries()
         {
             Title       = "I(z)",
-            Color       = OxyColors.Red,
+            Color       = OxyColors.Blue,
             YAxisKey    = axisI.Key,
             DataFieldX  = nameof(Point.X),
             DataFieldY  = nameof(Point.Y),
