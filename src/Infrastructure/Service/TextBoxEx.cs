@@ -25,14 +25,14 @@ namespace LongLine.Infrastructure.Service
                    OnMouseWheelIncrementChanged, OnMouseWheelCoerceValule));
 
         /// <summary>
-        /// Keeps the increment inside the minimum and maximum when those are set; a null limit
-        /// imposes no bound.
+        /// Keeps the increment within the span from the minimum to the maximum when both are set;
+        /// a null limit imposes no bound.
         /// </summary>
         private static object OnMouseWheelCoerceValule(DependencyObject d, object Value)
         {
             var value = (decimal)Value;
-            if(d.GetValue(MouseWeeMinimumProperty) is decimal minimum) value = Math.Max(value, minimum);
-            if(d.GetValue(MouseWeelMaximumProperty) is decimal maximum) value = Math.Min(value, maximum);
+            if(d.GetValue(MouseWeeMinimumProperty) is decimal minimum && d.GetValue(MouseWeelMaximumProperty) is decimal maximum)
+                value = Math.Min(value, maximum - minimum);
             return value;
         }
 
