@@ -94,9 +94,8 @@ public class SmithChartBehavior : Behavior<System.Windows.Controls.Grid>
         {
             if (Double.IsNaN(prev_arg))
             {
-                // The first measure only seeds the previous angle and is stored without folding,
-                // unlike the later ones.
-                prev_arg = measure.Gamma.Arg;
+                // The first measure only seeds the previous angle, folded like the later ones.
+                prev_arg = (measure.Gamma.Arg + Math.PI) % Math.PI;
                 continue;
             }
 
