@@ -26,8 +26,8 @@ namespace LongLine.Converters
                     return Binding.DoNothing;
                 else
                 {
-                    // An empty sequence gives a null here, so the Gamma read that follows needs at
-                    // least one element.
+                    // An empty sequence gives the default measure here, whose Gamma is NaN, so no
+                    // point is drawn.
                     var result = e.FirstOrDefault();
                     var gamma = result.Gamma;
                     var point = new Point(gamma.Im, gamma.Re);
