@@ -22,16 +22,16 @@ namespace LongLine.Infrastructure.Service
         public static readonly DependencyProperty MouseWheelIncrementProperty =
            DependencyProperty.RegisterAttached("MouseWheelIncrement", typeof(decimal),
                typeof(TextBoxEx), new PropertyMetadata(decimal.Zero,
-                   OnMouseWheelIncrementChanged, OnMouseWheelCoerceValule));
+                   OnMouseWheelIncrementChanged, OnMouseWheelIncrementCoerceValue));
 
         /// <summary>
         /// Keeps the increment within the span from the minimum to the maximum when both are set;
         /// a null limit imposes no bound.
         /// </summary>
-        private static object OnMouseWheelCoerceValule(DependencyObject d, object Value)
+        private static object OnMouseWheelIncrementCoerceValue(DependencyObject d, object Value)
         {
             var value = (decimal)Value;
-            if(d.GetValue(MouseWeeMinimumProperty) is decimal minimum && d.GetValue(MouseWeelMaximumProperty) is decimal maximum)
+            if(d.GetValue(MouseWheelMinimumProperty) is decimal minimum && d.GetValue(MouseWheelMaximumProperty) is decimal maximum)
                 value = Math.Min(value, maximum - minimum);
             return value;
         }
@@ -84,27 +84,27 @@ namespace LongLine.Infrastructure.Service
         /// Null means no upper bound. Coercion raises a maximum set below the minimum up to the
         /// minimum.
         /// </summary>
-        public static readonly DependencyProperty MouseWeelMaximumProperty =
-            DependencyProperty.RegisterAttached("MouseWeelMaximum", typeof(decimal?), typeof(TextBoxEx),
-            new(null, null, OnMouseWeelMaximumCoerceValue));
+        public static readonly DependencyProperty MouseWheelMaximumProperty =
+            DependencyProperty.RegisterAttached("MouseWheelMaximum", typeof(decimal?), typeof(TextBoxEx),
+            new(null, null, OnMouseWheelMaximumCoerceValue));
 
-        private static object OnMouseWeelMaximumCoerceValue(DependencyObject d, object Value)
+        private static object OnMouseWheelMaximumCoerceValue(DependencyObject d, object Value)
         {
             if (Value is not decimal decimalValue) return Value;
-            if(d.GetValue(MouseWeeMinimumProperty) is decimal minimum && decimalValue < minimum) return minimum;
+            if(d.GetValue(MouseWheelMinimumProperty) is decimal minimum && decimalValue < minimum) return minimum;
             return Value;
         }
 
-        private static void OnMouseWeelMaximumPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        private static void OnMouseWheelMaximumPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
         }
 
         [AttachedPropertyBrowsableForType(typeof(TextBox))]
-        public static void SetMouseWeelMaximum(DependencyObject D, decimal? value) =>
-            D.SetValue(MouseWeelMaximumProperty, value);
+        public static void SetMouseWheelMaximum(DependencyObject D, decimal? value) =>
+            D.SetValue(MouseWheelMaximumProperty, value);
 
-        public static decimal? GetMouseWeelMaximum(DependencyObject D) =>
-            (decimal?)D.GetValue(MouseWeelMaximumProperty);
+        public static decimal? GetMouseWheelMaximum(DependencyObject D) =>
+            (decimal?)D.GetValue(MouseWheelMaximumProperty);
 
 
 
@@ -112,27 +112,27 @@ namespace LongLine.Infrastructure.Service
         /// Null means no lower bound. Coercion lowers a minimum set above the maximum down to the
         /// maximum.
         /// </summary>
-        public static readonly DependencyProperty MouseWeeMinimumProperty =
-           DependencyProperty.RegisterAttached("MouseWeeMinimum", typeof(decimal?), typeof(TextBoxEx),
-           new(null, null, OnMouseWeelMinimumCoerceValue));
+        public static readonly DependencyProperty MouseWheelMinimumProperty =
+           DependencyProperty.RegisterAttached("MouseWheelMinimum", typeof(decimal?), typeof(TextBoxEx),
+           new(null, null, OnMouseWheelMinimumCoerceValue));
 
-        private static object OnMouseWeelMinimumCoerceValue(DependencyObject d, object Value)
+        private static object OnMouseWheelMinimumCoerceValue(DependencyObject d, object Value)
         {
             if (Value is not decimal decimalValue) return Value;
-            if (d.GetValue(MouseWeelMaximumProperty) is decimal maximum && decimalValue > maximum) return maximum;
+            if (d.GetValue(MouseWheelMaximumProperty) is decimal maximum && decimalValue > maximum) return maximum;
             return Value;
         }
 
-        private static void OnMouseWeeMinimumPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        private static void OnMouseWheelMinimumPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
         }
 
         [AttachedPropertyBrowsableForType(typeof(TextBox))]
-        public static void SetMouseWeeMinimum(DependencyObject D, decimal? value) =>
-            D.SetValue(MouseWeeMinimumProperty, value);
+        public static void SetMouseWheelMinimum(DependencyObject D, decimal? value) =>
+            D.SetValue(MouseWheelMinimumProperty, value);
 
-        public static decimal? GetMouseWeelMinimum(DependencyObject D) =>
-            (decimal?)D.GetValue(MouseWeeMinimumProperty);
+        public static decimal? GetMouseWheelMinimum(DependencyObject D) =>
+            (decimal?)D.GetValue(MouseWheelMinimumProperty);
 
 
 
@@ -171,8 +171,8 @@ namespace LongLine.Infrastructure.Service
 
             var value = box_value + delta;
 
-            if (GetMouseWeelMinimum(box) is { } minimum) value = Math.Max(minimum, value);
-            if (GetMouseWeelMaximum(box) is { } maximum) value = Math.Min(maximum, value);
+            if (GetMouseWheelMinimum(box) is { } minimum) value = Math.Max(minimum, value);
+            if (GetMouseWheelMaximum(box) is { } maximum) value = Math.Min(maximum, value);
 
 
             // Written with invariant culture so the next wheel step can parse it back.
