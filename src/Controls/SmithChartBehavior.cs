@@ -26,10 +26,10 @@ namespace LongLine.Controls;
 /// </summary>
 public class SmithChartBehavior : Behavior<System.Windows.Controls.Grid>
 {
-    public static readonly DependencyProperty AllignMeasuresProperty = DependencyProperty.Register(
-        nameof(AllignMeasures), typeof(bool), typeof(SmithChartBehavior), new PropertyMetadata(default(bool))); 
+    public static readonly DependencyProperty AlignMeasuresProperty = DependencyProperty.Register(
+        nameof(AlignMeasures), typeof(bool), typeof(SmithChartBehavior), new PropertyMetadata(default(bool))); 
     [Description("Прилипать к измерениям")]
-    public bool AllignMeasures { get => (bool)GetValue(AllignMeasuresProperty); set => SetValue(AllignMeasuresProperty, value); }
+    public bool AlignMeasures { get => (bool)GetValue(AlignMeasuresProperty); set => SetValue(AlignMeasuresProperty, value); }
 
     public static readonly DependencyProperty MeasuresProperty = DependencyProperty.Register(
         nameof(Measures), typeof(IEnumerable<LineMeasure>), typeof(SmithChartBehavior), new PropertyMetadata(default(IEnumerable<LineMeasure>)));
@@ -56,7 +56,7 @@ public class SmithChartBehavior : Behavior<System.Windows.Controls.Grid>
 
         // With snapping on, only the magnitude is replaced by a measured one; the angle still
         // follows the mouse.
-        if(behavior.GetValue(AllignMeasuresProperty) is true)
+        if(behavior.GetValue(AlignMeasuresProperty) is true)
             if(behavior.GetMeasureGammaAbs(gamma_arg) is { } measured_gamma_abs)
                 gamma_abs = measured_gamma_abs;
 
