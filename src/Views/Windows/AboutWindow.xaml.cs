@@ -20,7 +20,7 @@ public partial class AboutWindow
     /// Opens the shell's mail handler for the address in the label's Run. Does nothing unless the
     /// left button is down and the text is non-empty.
     /// </summary>
-    private void OnEmailMouesDown ( object sender, MouseButtonEventArgs e )
+    private void OnEmailMouseDown ( object sender, MouseButtonEventArgs e )
     {
         if ( e.LeftButton != MouseButtonState.Pressed ) return;
 
