@@ -73,7 +73,7 @@ internal class MainWindowViewModel : TitledViewModel
         generator.Power_dBm     = 0d;
 
         load.Real  = 40;
-        load.Imagen = 70;
+        load.Imaginary = 70;
 
         longlne.Items.Clear();
         // Wavenumber is 2π·f/c for 500 MHz: 2π·5e8/3e8 ≈ 10.47 rad/m, matching the frequency set
@@ -149,7 +149,7 @@ internal class MainWindowViewModel : TitledViewModel
 
         var load_model = MeasureStand.Load;
         load_model.Real  = load.Re;
-        load_model.Imagen = load.Im;
+        load_model.Imaginary = load.Im;
 
         var line_items = MeasureStand.LongLine.Items;
         line_items.Clear();

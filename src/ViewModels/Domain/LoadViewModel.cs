@@ -57,13 +57,13 @@ internal class LoadViewModel : ViewModel
         set => Set(value, _Load.Impedance.Re, v => _Load.Impedance = _Load.Impedance with { Re = v }, v => v >= 0);
     }
 
-    public double Imagen
+    public double Imaginary
     {
         get => _Load.Impedance.Im;
         set => Set(value, _Load.Impedance.Im, v => _Load.Impedance = _Load.Impedance with { Im = v }, _ => true);
     }
 
-    [DependencyOn(nameof(Imagen))]
+    [DependencyOn(nameof(Imaginary))]
     public double ReactiveValue
     {
         get
@@ -89,11 +89,11 @@ internal class LoadViewModel : ViewModel
             // Inverse of the getter: X = ωL with L in nH, or X = −1/(ωC) with C in pF.
             var im = sign > 0 ? kw * value / 1e9 : -1 / (kw * value / 1e12);
 
-            Imagen = im;
+            Imaginary = im;
         }
     }
 
     [DependencyOn(nameof(Real))]
-    [DependencyOn(nameof(Imagen))]
+    [DependencyOn(nameof(Imaginary))]
     public Complex Value => _Load.Impedance;
 }

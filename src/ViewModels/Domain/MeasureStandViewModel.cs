@@ -36,7 +36,7 @@ namespace LongLine.ViewModels.Domain
             // Subscriptions are attached before the first computation is queued, so any later
             // change restarts the debounce.
             this.Generator.PropertyChanged += OnGeneratorPropertyChanged;
-            Load = new LoadViewModel(this) { Real = 40, Imagen = 70 };
+            Load = new LoadViewModel(this) { Real = 40, Imaginary = 70 };
             LongLine = new LongLineViewModel(this);
             LongLine.PropertyChanged += OnLongLinePropertyChanged;
             Load.PropertyChanged += OnLoadPropertyChanged;
