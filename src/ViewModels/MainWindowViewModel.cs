@@ -1,5 +1,4 @@
 #nullable enable
-#pragma warning disable CA1816 // Dispose 方法应调用 SuppressFinalize
 #pragma warning disable WPF0001 // Change "Name" type to "string"
 #pragma warning disable CS0657 // Не допустимый атрибут "field"
 
@@ -67,7 +66,7 @@ internal class MainWindowViewModel : TitledViewModel
 
         var generator = MeasureStand.Generator;
         var load      = MeasureStand.Load;
-        var longlne   = MeasureStand.LongLine;
+        var long_line = MeasureStand.LongLine;
 
         generator.Frequency_MHz = 500;
         generator.Power_dBm     = 0d;
@@ -75,10 +74,10 @@ internal class MainWindowViewModel : TitledViewModel
         load.Real  = 40;
         load.Imaginary = 70;
 
-        longlne.Items.Clear();
+        long_line.Items.Clear();
         // Wavenumber is 2π·f/c for 500 MHz: 2π·5e8/3e8 ≈ 10.47 rad/m, matching the frequency set
         // above.
-        longlne.Items.Add(new TransmissionLineViewModel
+        long_line.Items.Add(new TransmissionLineViewModel
         {
             Length     = 1.2,
             Impedance  = 50,
