@@ -10,16 +10,16 @@ namespace LongLine.Infrastructure.InterpolationAlgorithms
     public class Spline : IInterpolationAlgorithm
     {
         private CanonicalSpline _Spline = new(1);
-        private double cw = 1;
+        private double _Tension = 1;
 
         public double Tension
         {
-            get => cw;
+            get => _Tension;
             set
             {
                 // Setting an equal value keeps the current spline instance.
-                if(Equals(cw, value)) return;
-                _Spline = new CanonicalSpline(cw = value);
+                if(Equals(_Tension, value)) return;
+                _Spline = new CanonicalSpline(_Tension = value);
             }
         }
 

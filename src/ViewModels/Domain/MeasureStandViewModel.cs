@@ -66,49 +66,49 @@ namespace LongLine.ViewModels.Domain
 
         #region Distributions
 
-        private double bt;
+        private double _PowerOnLoad_Linear;
         /// <summary>Мощность в нагрузке</summary>
-        public double PowerOnLoad_Linear { get => bt; private set => Set(ref bt, value); }
+        public double PowerOnLoad_Linear { get => _PowerOnLoad_Linear; private set => Set(ref _PowerOnLoad_Linear, value); }
 
         /// <summary>Мощность в нагрузке в дБм</summary>
         [DependencyOn(nameof(PowerOnLoad_Linear))]
         public double PowerOnLoad_dB => PowerOnLoad_Linear.In_dB_byPower();
 
 
-        private IEnumerable<Point> bu = [];
+        private IEnumerable<Point> _DistributionVoltage = [];
         /// <summary>Распределение напряжения</summary>
         public IEnumerable<Point> DistributionVoltage
         {
-            get => bu;
-            private set => Set(ref bu, value);
+            get => _DistributionVoltage;
+            private set => Set(ref _DistributionVoltage, value);
         }
 
-        private IEnumerable<Point> bv = [];
+        private IEnumerable<Point> _DistributionCurrent = [];
         /// <summary>Распределение тока</summary>
-        public IEnumerable<Point> DistributionCurrent { get => bv; private set => Set(ref bv, value); }
+        public IEnumerable<Point> DistributionCurrent { get => _DistributionCurrent; private set => Set(ref _DistributionCurrent, value); }
 
-        private IEnumerable<Point> bw = [];
+        private IEnumerable<Point> _DistributionResistanceActive = [];
         /// <summary>Распределение активного сопротивления нагрузки</summary>
-        public IEnumerable<Point> DistributionResistanceActive { get => bw; private set => Set(ref bw, value); }
+        public IEnumerable<Point> DistributionResistanceActive { get => _DistributionResistanceActive; private set => Set(ref _DistributionResistanceActive, value); }
 
-        private IEnumerable<Point> bx = [];
+        private IEnumerable<Point> _DistributionResistanceReactive = [];
         /// <summary>Распределение реактивного сопротивления нагрузки</summary>
-        public IEnumerable<Point> DistributionResistanceReactive { get => bx; private set => Set(ref bx, value); }
+        public IEnumerable<Point> DistributionResistanceReactive { get => _DistributionResistanceReactive; private set => Set(ref _DistributionResistanceReactive, value); }
 
-        private IEnumerable<Point> bz = [];
+        private IEnumerable<Point> _KBV = [];
         /// <summary>Распределение КБВ</summary>
-        public IEnumerable<Point> KBV { get => bz; private set => Set(ref bz, value); }
+        public IEnumerable<Point> KBV { get => _KBV; private set => Set(ref _KBV, value); }
         /// <summary>Распределение КСВ</summary>
-        private IEnumerable<Point> ca = [];
-        public IEnumerable<Point> KSV { get => ca; private set => Set(ref ca, value); }
+        private IEnumerable<Point> _KSV = [];
+        public IEnumerable<Point> KSV { get => _KSV; private set => Set(ref _KSV, value); }
 
-        private IEnumerable<Point> cb = [];
+        private IEnumerable<Point> _LineImpedance = [];
         /// <summary>Распределение импеданса</summary>
-        public IEnumerable<Point> LineImpedance { get => cb; private set => Set(ref cb, value); }
+        public IEnumerable<Point> LineImpedance { get => _LineImpedance; private set => Set(ref _LineImpedance, value); }
 
-        private IEnumerable<LineMeasure> cc = [];
+        private IEnumerable<LineMeasure> _LineMeasure = [];
         /// <summary>Измерения в линии</summary>
-        public IEnumerable<LineMeasure> LineMeasure { get => cc; private set => Set(ref cc, value); }
+        public IEnumerable<LineMeasure> LineMeasure { get => _LineMeasure; private set => Set(ref _LineMeasure, value); }
         #endregion
 
         /// <summary>
@@ -123,10 +123,10 @@ namespace LongLine.ViewModels.Domain
 
         #region ComputeCommand : ICommand ⏩ Команда расчёта распределений
 
-        [AllowNull, MaybeNull] private ICommand cd;
+        [AllowNull, MaybeNull] private ICommand _ComputeCommand;
 
         /// <summary>Команда расчёта распределений</summary>
-        public ICommand ComputeCommand => cd ??= Command.New(() => ComputeDistributionsAsync());
+        public ICommand ComputeCommand => _ComputeCommand ??= Command.New(() => ComputeDistributionsAsync());
 
         #endregion
 

@@ -11,11 +11,11 @@ namespace LongLine.ViewModels.Domain
 
         [AllowNull]
         [MaybeNull]
-        private string cf = "Линия";
+        private string _Name = "Линия";
         public string Name
         {
-            get => cf;
-            set => Set(ref cf, value);
+            get => _Name;
+            set => Set(ref _Name, value);
         }
 
         public double Impedance
@@ -42,14 +42,14 @@ namespace LongLine.ViewModels.Domain
         /// Losses are a fraction of power lost, so 0.5 gives about 3.01 dB; a value of 1 or above
         /// gives infinity or NaN.
         /// </summary>
-        private static double GetLosesIn_db(double value) => -10 * Math.Log10(1 - value);
+        private static double GetLossesIn_db(double value) => -10 * Math.Log10(1 - value);
         private static double GetLossesFrom_db(double db) => 1 - 10.Pow(-db / 10);
 
         [DependencyOn(nameof(Losses))]
         public double Losses_db
         {
             // Clamped at zero so negative results do not appear.
-            get => Math.Max(0, GetLosesIn_db(Losses));
+            get => Math.Max(0, GetLossesIn_db(Losses));
             set => Losses = GetLossesFrom_db(value);
         }
 
