@@ -8,8 +8,8 @@ namespace LongLine.Models.Plot;
 /// <summary>Модель графика распределения полного комплексного сопротивления</summary>
 internal class ImpedancePlotModel : DistributionPlotModel
 {
-    private readonly DistributionLinearAxis _AsisR;
-    private readonly DistributionLinearAxis _AsisX;
+    private readonly DistributionLinearAxis _AxisR;
+    private readonly DistributionLinearAxis _AxisX;
     private readonly LineSeries _SeriesR;
     private readonly LineSeries _SeriesW;
     private readonly LineSeries _SeriesX;
@@ -69,8 +69,8 @@ internal class ImpedancePlotModel : DistributionPlotModel
         Series.Add(seriesW);
         Series.Add(seriesX);
 
-        _AsisR   = axisR;
-        _AsisX   = axisX;
+        _AxisR   = axisR;
+        _AxisX   = axisX;
         _SeriesR = seriesR;
         _SeriesW = seriesW;
         _SeriesX = seriesX;
@@ -93,11 +93,11 @@ internal class ImpedancePlotModel : DistributionPlotModel
 
         // 10% headroom above the peak; a MaxR of 0 would leave an axis with Minimum and Maximum
         // both 0.
-        _AsisR.Maximum = 1.1 * MaxR;
+        _AxisR.Maximum = 1.1 * MaxR;
 
         // Each end moves outward by a tenth of its own size, whatever the signs of Min and Max.
-        _AsisX.Minimum = MinMaxX.Min - 0.1 * Math.Abs(MinMaxX.Min);
-        _AsisX.Maximum = MinMaxX.Max + 0.1 * Math.Abs(MinMaxX.Max);
+        _AxisX.Minimum = MinMaxX.Min - 0.1 * Math.Abs(MinMaxX.Min);
+        _AxisX.Maximum = MinMaxX.Max + 0.1 * Math.Abs(MinMaxX.Max);
 
         AxisZ.AbsoluteMaximum = MaxZ;
 

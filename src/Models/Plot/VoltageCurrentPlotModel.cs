@@ -7,8 +7,8 @@ namespace LongLine.Models.Plot;
 /// <summary>Модель вольт-амперной характеристики линии</summary>
 internal class VoltageCurrentPlotModel : DistributionPlotModel
 {
-    private readonly DistributionLinearAxis _AsisU;
-    private readonly DistributionLinearAxis _AsisI;
+    private readonly DistributionLinearAxis _AxisU;
+    private readonly DistributionLinearAxis _AxisI;
     private readonly LineSeries _SeriesU;
     private readonly LineSeries _SeriesI;
 
@@ -48,8 +48,8 @@ internal class VoltageCurrentPlotModel : DistributionPlotModel
         Series.Add(seriesU);
         Series.Add(seriesI);
 
-        _AsisU   = axisU;
-        _AsisI   = axisI;
+        _AxisU   = axisU;
+        _AxisI   = axisI;
         _SeriesU = seriesU;
         _SeriesI = seriesI;
     }
@@ -69,8 +69,8 @@ internal class VoltageCurrentPlotModel : DistributionPlotModel
         _SeriesI.ItemsSource = DistributionCurrent;
 
         // 10% headroom over each maximum keeps the peaks clear of the plot's upper edge.
-        _AsisU.Maximum = 1.1 * MaxU;
-        _AsisI.Maximum = 1.1 * MaxI;
+        _AxisU.Maximum = 1.1 * MaxU;
+        _AxisI.Maximum = 1.1 * MaxI;
 
         // Caps the z axis so it cannot be panned beyond the line's length.
         AxisZ.AbsoluteMaximum = MaxZ;
