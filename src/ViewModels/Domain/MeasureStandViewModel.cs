@@ -179,23 +179,23 @@ namespace LongLine.ViewModels.Domain
             var d = Generator.WaveLength_sm / 100 / 50;
             var length = LongLine.TotalLength;
             var load = Load.Value;
-            var totalEfficiency = LongLine.GetTotalEfficiency(load).Item2;
+            var totalEfficiency = LongLine.GetTotalEfficiency(load).Efficiency;
             var generator_power = Generator.Power_Linear * totalEfficiency;
             PowerOnLoad_Linear = generator_power;
-            var load_magnitude_power = load.Abs;
+            var load_abs = load.Abs;
 
             Complex voltage, current;
             // Chooses the split so the larger of voltage or current is derived from power first;
             // the first transmission line's impedance is the reference, and First throws if the
             // line has none, which the caller shows.
-            if (load_magnitude_power >= LongLine.Items.OfType<TransmissionLineViewModel>().First().Impedance)
+            if (load_abs >= LongLine.Items.OfType<TransmissionLineViewModel>().First().Impedance)
             {
-                voltage = (generator_power * load_magnitude_power).Sqrt();
+                voltage = (generator_power * load_abs).Sqrt();
                 current = voltage / load;
             }
             else
             {
-                current = (generator_power / load_magnitude_power).Sqrt();
+                current = (generator_power / load_abs).Sqrt();
                 voltage = current * load;
             }
 
@@ -214,10 +214,10 @@ namespace LongLine.ViewModels.Domain
             var maxI = new MaxValue();
             var maxU = new MaxValue();
             var maxR_active = new MaxValue();
-            var maxKBV = new MaxValue();
-            var load_impedance_range = new MinMaxValue();
+            var maxKSV = new MaxValue();
+            var x_range = new MinMaxValue();
 
-            var length_summ = 0d;
+            var length_sum = 0d;
             for (var j = 0; j < elements_count; j++)
             {
                 var element = LongLine.Items[j];
@@ -232,7 +232,7 @@ namespace LongLine.ViewModels.Domain
                             // infinite.
                             if (loop_impedance == 0) continue;
                             var Zeq = current / voltage + Complex.ImValue(loop_impedance.GetInverse());
-                            var I_module = Zeq.Abs;
+                            var Zeq_abs = Zeq.Abs;
                             // The reference impedance comes from the next transmission line from
                             // this element onward; without one the stub leaves voltage and current
                             // unchanged.
@@ -240,11 +240,11 @@ namespace LongLine.ViewModels.Domain
                             var P_total = voltage * current.ComplexConjugate;
                             var P = P_total.Abs;
                             if (transmission is null) continue;
-                            var p_total_impedance = transmission.Impedance;
+                            var transmission_impedance = transmission.Impedance;
                             // Parallel stubs compare in admittance: the combined admittance is
                             // checked against the line's inverse impedance to decide whether
                             // voltage or current is recovered from the power.
-                            if (I_module < p_total_impedance.GetInverse())
+                            if (Zeq_abs < transmission_impedance.GetInverse())
                             {
                                 P_total = P / Zeq;
                                 voltage = P_total.Sqrt();
@@ -265,13 +265,13 @@ namespace LongLine.ViewModels.Domain
                             // skipped.
                             if (!(z_loop.Abs() > 1e-12)) continue;
                             var Zeq = voltage / current + new Complex(0, z_loop);
-                            var I_module = Zeq.Abs;
+                            var Zeq_abs = Zeq.Abs;
                             var transmission = LongLine.Items.Skip(j).OfType<TransmissionLineViewModel>().FirstOrDefault();
                             var P_total = voltage * current.ComplexConjugate;
                             var P = P_total.Abs;
                             if (transmission is null) continue;
-                            var p_total_impedance = transmission.Impedance;
-                            if (I_module > p_total_impedance)
+                            var transmission_impedance = transmission.Impedance;
+                            if (Zeq_abs > transmission_impedance)
                             {
                                 P_total = P * Zeq;
                                 voltage = P_total.Sqrt();
@@ -287,26 +287,26 @@ namespace LongLine.ViewModels.Domain
                         break;
 
                     case TransmissionLineViewModel { Element: { } transmission_line }:
-                        var loss = transmission_line.Length;
-                        if (!(loss > 0)) continue;
-                        var z_load = transmission_line.Impedance;
+                        var line_length = transmission_line.Length;
+                        if (!(line_length > 0)) continue;
+                        var line_impedance = transmission_line.Impedance;
                         var gamma = transmission_line.Gamma;
 
                         // Short sections get at least 51 sample steps; longer ones use the
                         // standard step d.
-                        var dx = loss / d >= 50 ? d : loss / (50 + 1);//дополнительная точка
+                        var dx = line_length / d >= 50 ? d : line_length / (50 + 1);//дополнительная точка
                         var Z = voltage / current;
-                        var ZL_to_Z = z_load / Z;
-                        var Z_to_ZL = Z / z_load;
+                        var ZL_to_Z = line_impedance / Z;
+                        var Z_to_ZL = Z / line_impedance;
                         var Up0 = voltage * ZL_to_Z;
                         var Ip0 = current * Z_to_ZL;
-                        var start_length = length_summ + loss;
+                        var start_length = length_sum + line_length;
                         var length_step = 0d;
                         // Samples are taken from the section start up to, but not including, its
                         // end; the end point is added separately below.
-                        while (length_step < loss)
+                        while (length_step < line_length)
                         {
-                            var x = length_step + length_summ;
+                            var x = length_step + length_sum;
                             // Propagation uses U(x) = U0·ch(γx) + Up0·sh(γx), with Up0 and Ip0
                             // scaled by the ratio of the section impedance to the input impedance.
                             var (sh, ch) = Infrastructure.LongLineMath.ShCh(gamma * length_step);
@@ -317,7 +317,7 @@ namespace LongLine.ViewModels.Domain
 
                             // Z is reused here to hold the reflection coefficient relative to the
                             // section impedance.
-                            Z = (Zx - z_load) / (Zx + z_load);
+                            Z = (Zx - line_impedance) / (Zx + line_impedance);
                             var gamma_abs = Z.Abs;
                             var k_BV = (1 - gamma_abs) / (1 + gamma_abs);
 
@@ -326,8 +326,8 @@ namespace LongLine.ViewModels.Domain
                             maxR_active.Add(r);
                             // The maximum is tracked on the inverse (standing-wave ratio); a total
                             // reflection gives k_BV = 0 and an infinite value here.
-                            maxKBV.Add(1 / k_BV);
-                            load_impedance_range.AddValue(x_z);
+                            maxKSV.Add(1 / k_BV);
+                            x_range.AddValue(x_z);
 
                             voltages.Add(new(x, U.Abs));
                             currents.Add(new(x, I.Abs));
@@ -336,44 +336,44 @@ namespace LongLine.ViewModels.Domain
                             kbvs.Add(new(x, k_BV));
                             // Standing-wave ratio is capped at 100 for plotting.
                             ksvs.Add(new(x, Math.Min(1 / k_BV, 100)));
-                            impedances.Add(new(x, z_load));
+                            impedances.Add(new(x, line_impedance));
 
-                            lines.Add(new(x, U, I, z_load));
+                            lines.Add(new(x, U, I, line_impedance));
 
                             length_step += dx;
                         }
 
-                        var (shħ, chħ) = Infrastructure.LongLineMath.ShCh(gamma * loss);
-                        var Uĥ = voltage * chħ + Up0 * shħ;
-                        var Iĥ = current * chħ + Ip0 * shħ;
+                        var (sh_end, ch_end) = Infrastructure.LongLineMath.ShCh(gamma * line_length);
+                        var U_end = voltage * ch_end + Up0 * sh_end;
+                        var I_end = current * ch_end + Ip0 * sh_end;
                         // The section's end values become the input for the next element.
-                        voltage = Uĥ;
-                        current = Iĥ;
-                        var Zĥ = Uĥ / Iĥ;
-                        var (rĥ, x_zĥ) = Zĥ;
-                        Z = (Zĥ - z_load) / (Zĥ + z_load);
-                        var gamma_abs_ĥ = Z.Abs;
-                        var k_BV_ĥ = (1 - gamma_abs_ĥ) / (1 + gamma_abs_ĥ);
-                        maxU.Add(Uĥ.Abs);
-                        maxI.Add(Iĥ.Abs);
-                        maxR_active.Add(rĥ);
-                        maxKBV.Add(1 / k_BV_ĥ);
-                        load_impedance_range.AddValue(x_zĥ);
+                        voltage = U_end;
+                        current = I_end;
+                        var Z_end = U_end / I_end;
+                        var (r_end, x_z_end) = Z_end;
+                        Z = (Z_end - line_impedance) / (Z_end + line_impedance);
+                        var gamma_abs_end = Z.Abs;
+                        var k_BV_end = (1 - gamma_abs_end) / (1 + gamma_abs_end);
+                        maxU.Add(U_end.Abs);
+                        maxI.Add(I_end.Abs);
+                        maxR_active.Add(r_end);
+                        maxKSV.Add(1 / k_BV_end);
+                        x_range.AddValue(x_z_end);
 
-                        voltages.Add(new(start_length, Uĥ.Abs));
-                        currents.Add(new(start_length, Iĥ.Abs));
-                        r_actives.Add(new(start_length, rĥ));
-                        r_reactives.Add(new(start_length, x_zĥ.Abs() < 1e-10 ? 0 : x_zĥ));
-                        kbvs.Add(new(start_length, k_BV_ĥ));
-                        ksvs.Add(new(start_length, Math.Min(1 / k_BV_ĥ, 100)));
-                        impedances.Add(new(start_length, z_load));
+                        voltages.Add(new(start_length, U_end.Abs));
+                        currents.Add(new(start_length, I_end.Abs));
+                        r_actives.Add(new(start_length, r_end));
+                        r_reactives.Add(new(start_length, x_z_end.Abs() < 1e-10 ? 0 : x_z_end));
+                        kbvs.Add(new(start_length, k_BV_end));
+                        ksvs.Add(new(start_length, Math.Min(1 / k_BV_end, 100)));
+                        impedances.Add(new(start_length, line_impedance));
 
-                        lines.Add(new(start_length, Uĥ, Iĥ, z_load));
+                        lines.Add(new(start_length, U_end, I_end, line_impedance));
 
                         // Records each section boundary for plot markers.
-                        sections.Add(length_summ + loss);
+                        sections.Add(length_sum + line_length);
 
-                        length_summ = start_length;
+                        length_sum = start_length;
                         break;
                 }
             }
@@ -392,8 +392,8 @@ namespace LongLine.ViewModels.Domain
             LineMeasure = [.. lines];
 
             VoltageCurrentDistribution.Set(DistributionVoltage, DistributionCurrent, sections, (double)maxU, (double)maxI, length);
-            ImpedanceDistribution.Set(DistributionResistanceActive, DistributionResistanceReactive, LineImpedance, sections, (double)maxR_active, (Interval)load_impedance_range, length);
-            KSVDistribution.Set(KSV, KBV, sections, (double)maxKBV, length);
+            ImpedanceDistribution.Set(DistributionResistanceActive, DistributionResistanceReactive, LineImpedance, sections, (double)maxR_active, (Interval)x_range, length);
+            KSVDistribution.Set(KSV, KBV, sections, (double)maxKSV, length);
 
             var end = TimeSpan.FromMilliseconds(Environment.TickCount64);
             var elapsed = end - start;
