@@ -142,11 +142,11 @@ internal class LongLineViewModel : ViewModel
             return;
         }
 
-        var line = Stand.MainModel.UserDialog.CreateLineElement();
-        if (line is null) return;
+        var element = Stand.MainModel.UserDialog.CreateLineElement();
+        if (element is null) return;
 
         var index = Items.IndexOf(p);
-        if (line is TransmissionLineViewModel new_line)
+        if (element is TransmissionLineViewModel new_line)
         {
             new_line.Length = wave_length / 100 / 8;
             // A new section copies impedance and wavenumber from the nearest earlier section, or
@@ -158,7 +158,7 @@ internal class LongLineViewModel : ViewModel
         }
 
         // Inserts before p, so p shifts one place later.
-        Items.Insert(index == 0 ? 0 : index, line);
+        Items.Insert(index, element);
     }
 
     #endregion
