@@ -14,9 +14,9 @@ namespace LongLine.Converters
         /// any other type leaves the target unchanged.
         /// </summary>
         protected override object Convert(object v, Type t, object p, System.Globalization.CultureInfo c) =>
-            v is Complex cnt ? 1 / cnt : v is null ? (object?)null : Binding.DoNothing;
+            v is Complex z ? 1 / z : v is null ? null : Binding.DoNothing;
 
         protected override object ConvertBack(object v, Type t, object p, System.Globalization.CultureInfo c) =>
-            v is Complex cnt ? 1 / cnt : v is null ? (object?)null : Binding.DoNothing;
+            v is Complex z ? 1 / z : v is null ? null : Binding.DoNothing;
     }
 }

@@ -28,18 +28,12 @@ namespace LongLine.Converters
                 {
                     // An empty sequence gives the default measure here, whose Gamma is NaN, so no
                     // point is drawn.
-                    var result = e.FirstOrDefault();
-                    var gamma = result.Gamma;
-                    var point = new Point(gamma.Im, gamma.Re);
-                    return point;
+                    var gamma = e.FirstOrDefault().Gamma;
+                    return new Point(gamma.Im, gamma.Re);
                 }
 
-            var line = lines[0];
-
-            var g = line.Gamma;
-            var p1 = new Point(g.Im, g.Re);
-
-            return p1;
+            var g = lines[0].Gamma;
+            return new Point(g.Im, g.Re);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Net.Http.Headers;
 using System.Windows.Markup;
 using MathCore.WPF.Converters.Base;
 

@@ -22,10 +22,10 @@ namespace LongLine.Converters
         protected override object? Convert(object v, Type t, object p, System.Globalization.CultureInfo c)
         {
             double x, y;
-            if(v is Complex cnt)
+            if(v is Complex z)
             {
-                x = cnt.Re;
-                y = cnt.Im;
+                x = z.Re;
+                y = z.Im;
             }
             else
                 return null;
@@ -42,9 +42,7 @@ namespace LongLine.Converters
             var mx = Second ? System.Math.Min(y + n, y - n) : System.Math.Max(y + n, y - n);
             // Dividing the angle by 2π and adding 0.5 gives a fraction of a turn, and % 0.5 folds
             // it into [0, 0.5).
-            var result = (System.Math.Atan2(n2, mx) / ( 2 * System.Math.PI ) + 0.5) % 0.5;
-
-            return result;
+            return (System.Math.Atan2(n2, mx) / ( 2 * System.Math.PI ) + 0.5) % 0.5;
         }
     }
 }
