@@ -101,15 +101,15 @@ internal class TransmissionLine : LongLineElement
     #region Параметры расчёта
 
     /// <summary>
-    /// Units are chosen so that GHz and cm agree: 0.3 divided by 0.5 gives a wavelength of 0.6.
+    /// Units are chosen so that GHz and metres agree: 0.3 divided by 0.5 gives a wavelength of 0.6 m.
     /// </summary>
     private const double __SpeedOfLight = 0.3;
     private const double __DefaultFrequencyGHz = 0.5;
-    private const double __DefaultWaveLengthCm = __SpeedOfLight / __DefaultFrequencyGHz;
+    private const double __DefaultWaveLength_m = __SpeedOfLight / __DefaultFrequencyGHz;
     /// <summary>
     /// 2π/0.6 ≈ 10.47 radians per unit of length, the default Beta for TransformLoad.
     /// </summary>
-    private const double __DefaultWavenumber = 2 * Math.PI / __DefaultWaveLengthCm;
+    private const double __DefaultWavenumber = 2 * Math.PI / __DefaultWaveLength_m;
 
     /// <summary>Волновое число</summary>
     private double _Wavenumber = __DefaultWavenumber;
