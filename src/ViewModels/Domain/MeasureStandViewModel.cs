@@ -180,8 +180,8 @@ namespace LongLine.ViewModels.Domain
             var length = LongLine.TotalLength;
             var load = Load.Value;
             var totalEfficiency = LongLine.GetTotalEfficiency(load).Efficiency;
-            var generator_power = Generator.Power_Linear * totalEfficiency;
-            PowerOnLoad_Linear = generator_power;
+            var load_power = Generator.Power_Linear * totalEfficiency;
+            PowerOnLoad_Linear = load_power;
             var load_abs = load.Abs;
 
             Complex voltage, current;
@@ -190,12 +190,12 @@ namespace LongLine.ViewModels.Domain
             // line has none, which the caller shows.
             if (load_abs >= LongLine.Items.OfType<TransmissionLineViewModel>().First().Impedance)
             {
-                voltage = (generator_power * load_abs).Sqrt();
+                voltage = (load_power * load_abs).Sqrt();
                 current = voltage / load;
             }
             else
             {
-                current = (generator_power / load_abs).Sqrt();
+                current = (load_power / load_abs).Sqrt();
                 voltage = current * load;
             }
 
